@@ -87,6 +87,9 @@ public class MenuManager : MonoBehaviour
     public void Replay()
     {
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        ResumeGame();
+        endPanel.SetActive(false);
+        gamePanel.SetActive(true);
     }
 
     public void SetHpText(float health) => shelidHP.text = health.ToString();

@@ -195,8 +195,9 @@ public class GameTests
         Run("StartSkyGame");
         Player.TakeDamage(30f);
         Game.IncreaseScore(20f);
-        Run("Replay");
-        Assert.Equal((3, "100", "0"), (Scene, Menu.shelidHP.text, Menu.scoreText.text));
+        Menu.SetEndMenu();
+        Run("Pause", "Replay");
+        Assert.Equal((3, "100", "0", 1f, true, false), (Scene, Menu.shelidHP.text, Menu.scoreText.text, Time.timeScale, Menu.gamePanel.activeSelf, Menu.endPanel.activeSelf));
     }
 
     [Fact]
