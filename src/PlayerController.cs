@@ -70,12 +70,14 @@ public class PlayerController : MonoBehaviour
             case 1:
                 moveDirection = 1;
                 playerAnim.SetBool("isGoingRight", true);
+                playerAnim.SetBool("isGoingLeft", false);
                 // Plays sound type 4 while steering.
                 audioMan.PlaySFX(4);
                 break;
             case 2:
                 moveDirection = -1;
                 playerAnim.SetBool("isGoingLeft", true);
+                playerAnim.SetBool("isGoingRight", false);
                 audioMan.PlaySFX(4);
 
                 break;
