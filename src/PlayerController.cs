@@ -95,6 +95,7 @@ public class PlayerController : MonoBehaviour
         {
             this.is_dead = true;
             GameplayManager.Instance.SetGameSpeed(0f);
+            GameplayManager.Instance.enabled = false;
             playerRb.bodyType = RigidbodyType2D.Dynamic;
             playerAnim.SetTrigger("die");
             var menmanager = FindAnyObjectByType<MenuManager>();

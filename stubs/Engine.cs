@@ -39,7 +39,7 @@ namespace UnityEngine
             GameObject.live.Remove(gameObject);
         }
 
-        static MonoBehaviour[] Running() => Object.FindObjectsByType<MonoBehaviour>(FindObjectsSortMode.None);
+        static MonoBehaviour[] Running() => Object.FindObjectsByType<MonoBehaviour>(FindObjectsSortMode.None).Where(b => b.enabled).ToArray();
 
         static void Tell(IEnumerable<Component> components, string message, object arg = null)
         {

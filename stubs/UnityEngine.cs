@@ -77,6 +77,7 @@ namespace UnityEngine
     /// <summary>A script: Engine calls its messages (Awake, Start, Update, ...) by name.</summary>
     public class MonoBehaviour : Component
     {
+        public bool enabled = true;
     }
 
     /// <summary>An object of the scene, live from its making until destroyed.</summary>
