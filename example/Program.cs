@@ -114,7 +114,7 @@ public static class Program
         Spawner<PowerUpMove>(2f);
 
         Box("Remover", 0f, 6f, 40f, 1f, true, "remover").AddComponent<ObstacleRemover>();
-        new GameObject("Backdrop").AddComponent<repeatingBG>();
+        new GameObject("Backdrop").AddComponent<RepeatingBG>();
         left = TouchButton(controller, 2);
         right = TouchButton(controller, 1);
     }

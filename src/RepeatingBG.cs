@@ -4,7 +4,7 @@ using UnityEngine;
 /// Scrolls the backdrop upward at 35% of game speed and wraps it back to endY once it passes
 /// startY.
 /// </summary>
-public class repeatingBG : MonoBehaviour
+public class RepeatingBG : MonoBehaviour
 {
     public float endY = -10f;
     public float startY = 18.8f;

@@ -88,7 +88,7 @@ public class GameTests
         Run("StartSkyGame", "wait 2.5");
         Assert.NotEmpty(Object.FindObjectsByType<PowerUpMove>(FindObjectsSortMode.None));
         var obstacle = Object.FindAnyObjectByType<ObstacleMove>().transform;
-        var backdrop = Object.FindAnyObjectByType<repeatingBG>().transform;
+        var backdrop = Object.FindAnyObjectByType<RepeatingBG>().transform;
         var (obstacleY, backdropY) = (obstacle.position.y, backdrop.position.y);
         Run("wait 1");
         Assert.Equal(obstacleY + 1f, obstacle.position.y, 0.01f);
