@@ -15,7 +15,7 @@ public class GameplayManager : MonoBehaviour
     [SerializeField] private float score = 0;
 
 
-    private bool is_stoped_spawing = false;
+    private bool is_stopped_spawning = false;
 
 
 
@@ -46,16 +46,16 @@ public class GameplayManager : MonoBehaviour
 
         // Spawning stops three seconds before the end so obstacles already falling can clear; the
         // flag keeps this from repeating each frame.
-        if (maximum_time <= 3f && !is_stoped_spawing)
+        if (maximum_time <= 3f && !is_stopped_spawning)
         {
             var spawners = FindObjectsByType<ObstacleSpawner>(FindObjectsSortMode.InstanceID);
             foreach (var spawner in spawners)
             {
                 spawner.isSpawning = false;
             }
-            is_stoped_spawing = true;
+            is_stopped_spawning = true;
         }
-        var menmanager = FindAnyObjectByType<MenuManager>();
+        var menuManager = FindAnyObjectByType<MenuManager>();
         // Once time runs out this block runs every frame, switching the player to a dynamic body
         // to fall onto the platform and retriggering the land animation.
         if (maximum_time <= 0)
@@ -65,9 +65,9 @@ public class GameplayManager : MonoBehaviour
             playerRb.bodyType = RigidbodyType2D.Dynamic;
             playerRb.GetComponent<PlayerController>().Land();
         }
-        if (menmanager)
+        if (menuManager)
         {
-            menmanager.SetScore(this.score);
+            menuManager.SetScore(this.score);
         } 
     }
 

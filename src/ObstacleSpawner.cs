@@ -10,13 +10,13 @@ public class ObstacleSpawner : MonoBehaviour
     private ObjectSpawner spawner;
     public GameObject[] obstacle_instance;
 
-    private float elasped_spawn_time;
+    private float elapsed_spawn_time;
 
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
         spawner = FindObjectOfType<ObjectSpawner>();
-        elasped_spawn_time = 0;
+        elapsed_spawn_time = 0;
     }
 
     // Update is called once per frame
@@ -29,14 +29,14 @@ public class ObstacleSpawner : MonoBehaviour
         
         // The timer resets to zero instead of subtracting, so leftover time is lost and real
         // intervals run slightly long.
-        if (elasped_spawn_time >= spawn_duration)
+        if (elapsed_spawn_time >= spawn_duration)
         {
             // The array must not be empty, or indexing throws.
             var index = Random.Range(0, this.obstacle_instance.Length);
             GameObject.Instantiate(this.obstacle_instance[index], spawner.GetRandomPoint(), Quaternion.identity);
 
-            elasped_spawn_time = 0f;
+            elapsed_spawn_time = 0f;
         }
-        elasped_spawn_time += Time.deltaTime;
+        elapsed_spawn_time += Time.deltaTime;
     }
 }

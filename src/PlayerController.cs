@@ -41,11 +41,11 @@ public class PlayerController : MonoBehaviour
         pos.x += move_x;
         pos.x = Mathf.Clamp(pos.x, x_min, x_max);
         transform.position = pos;
-        var menmanager = FindAnyObjectByType<MenuManager>();
-        if (menmanager)
+        var menuManager = FindAnyObjectByType<MenuManager>();
+        if (menuManager)
         {
             // Shield text is refreshed every frame rather than on change.
-            menmanager.SetHpText(this.shield_strenght);
+            menuManager.SetHpText(this.shield_strenght);
         }
     }
 
@@ -98,10 +98,10 @@ public class PlayerController : MonoBehaviour
             GameplayManager.Instance.enabled = false;
             playerRb.bodyType = RigidbodyType2D.Dynamic;
             playerAnim.SetTrigger("die");
-            var menmanager = FindAnyObjectByType<MenuManager>();
-            if (menmanager)
+            var menuManager = FindAnyObjectByType<MenuManager>();
+            if (menuManager)
             {
-                menmanager.SetEndMenu();
+                menuManager.SetEndMenu();
             }
         }
     }
