@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A test a job, run through the example's scenes, frames and buttons, with the rules it rests on.
+/// The game run through the example's scenes, frames and buttons, with the rules it rests on.
 /// </summary>
 public class GameTests
 {
