@@ -23,9 +23,9 @@ public class ObstacleMove : MonoBehaviour
         }
         if (collider.tag == "Player")
         {
-            // Hitting the player costs 10 shield and plays sound type 3.
+            // Hitting the player costs 10 shield.
             collider.GetComponent<PlayerController>().TakeDamage(10);
-            FindAnyObjectByType<AudioManager>().PlaySFX(3);
+            FindAnyObjectByType<AudioManager>().PlaySFX((int)SoundType.obstacleCollide);
             Destroy(gameObject);
         }
     }

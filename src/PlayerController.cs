@@ -71,14 +71,13 @@ public class PlayerController : MonoBehaviour
                 moveDirection = 1;
                 playerAnim.SetBool("isGoingRight", true);
                 playerAnim.SetBool("isGoingLeft", false);
-                // Plays sound type 4 while steering.
-                audioMan.PlaySFX(4);
+                audioMan.PlaySFX((int)SoundType.move);
                 break;
             case 2:
                 moveDirection = -1;
                 playerAnim.SetBool("isGoingLeft", true);
                 playerAnim.SetBool("isGoingRight", false);
-                audioMan.PlaySFX(4);
+                audioMan.PlaySFX((int)SoundType.move);
 
                 break;
         }
@@ -117,7 +116,7 @@ public class PlayerController : MonoBehaviour
         if (collision.gameObject.tag == "Ground")
         {
             // Touching ground plays the landing sound and shows the win panel.
-            FindAnyObjectByType<AudioManager>().PlaySFX(1);
+            FindAnyObjectByType<AudioManager>().PlaySFX((int)SoundType.landing);
             FindAnyObjectByType<MenuManager>().SetWinMenu();
         }
     }

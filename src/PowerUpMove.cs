@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Same upward motion as obstacles; a power-up restores 10 shield and plays sound type 2.
+/// Same upward motion as obstacles; a power-up restores 10 shield.
 /// </summary>
 public class PowerUpMove : MonoBehaviour
 {
@@ -21,7 +21,7 @@ public class PowerUpMove : MonoBehaviour
         if (collider.tag == "Player")
         {
             collider.GetComponent<PlayerController>().IncreaseHealth(10);
-            FindAnyObjectByType<AudioManager>().PlaySFX(2);
+            FindAnyObjectByType<AudioManager>().PlaySFX((int)SoundType.powerUpCollide);
             Destroy(gameObject);
         }
     }
